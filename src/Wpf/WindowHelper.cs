@@ -1,0 +1,110 @@
+using System;
+using System.ComponentModel;
+using System.Runtime.InteropServices;
+using System.Windows;
+using System.Windows.Data;
+using System.Windows.Input;
+using System.Windows.Interop;
+
+namespace VocomViewModel.Wpf
+{
+   static public class WindowHelper
+   {
+      [DllImport("user32.dll")]
+      static extern int SendMessage(System.IntPtr hWnd, int msg, System.IntPtr wParam, System.IntPtr lParam);
+      const int WM_SYSCOMMAND = 0x0112;
+      const int SC_CLOSE = 0xF060;
+
+
+
+      static public System.IntPtr GetWindowHandle(Window window)
+      {
+         // Zero until the window's source has been created.
+         return new WindowInteropHelper(window).Handle;
+      }
+
+
+
+      /// <summary>
+      /// Pushes every binding on the focused element to its source, as losing focus would.
+      /// </summary>
+      static public void TriggerLostFocusBinding()
+      {
+         if (Keyboard.FocusedElement is UIElement && Keyboard.FocusedElement is FrameworkElement)
+         {
+            FrameworkElement frameworkElement = Keyboard.FocusedElement as FrameworkElement;
+
+            // SetValues limits this to properties with a set value, which includes bound ones.
+            PropertyDescriptorCollection propertyDescriptors = TypeDescriptor.GetProperties(frameworkElement, new Attribute[] { new PropertyFilterAttribute(PropertyFilterOptions.SetValues) });
+            foreach(PropertyDescriptor descriptor in propertyDescriptors)
+            {
+               var dpd = DependencyPropertyDescriptor.FromProperty(descriptor);
+               if(dpd != null && dpd.DependencyProperty != null)
+               {
+                  BindingExpression expression = frameworkElement.GetBindingExpression(dpd.DependencyProperty);
+                  expression?.UpdateSource();
+               }
+            }
+         }
+      }
+
+
+      static public Window FindTopLevelControl(FrameworkElement control)
+      {
+         Window w = control as Window;
+         if (w != null)
+            return w;
+
+         try
+         {
+            // Walks the logical Parent chain. A parent that is not a FrameworkElement ends the
+            // walk, and null is returned.
+            while (control?.Parent is FrameworkElement)
+            {
+               control = (FrameworkElement)control.Parent;
+               w = control as Window;
+               if (w != null)
+                  return w;
+            }
+         }
+         catch
+         {
+            //Ignore all and return null
+         }
+
+         return null;
+      }
+
+
+      static public void SendMoveCursorEnd()
+      {
+         PresentationSource currentActiveSource = Keyboard.PrimaryDevice.ActiveSource;
+         if (currentActiveSource != null)
+         {
+            // One args object serves both key-down and key-up; only RoutedEvent changes between
+            // the two ProcessInput calls.
+            KeyEventArgs endKeyEvent = new KeyEventArgs(Keyboard.PrimaryDevice, currentActiveSource, 0, Key.End);
+            endKeyEvent.RoutedEvent = Keyboard.KeyDownEvent;
+
+            InputManager.Current.ProcessInput(endKeyEvent);
+            endKeyEvent.RoutedEvent = Keyboard.KeyUpEvent;
+
+            InputManager.Current.ProcessInput(endKeyEvent);
+         }
+      }
+
+
+
+      static public void SendCloseWindowAltF4(FrameworkElement control)
+      {
+         SendCloseWindowAltF4(control, System.IntPtr.Zero);
+      }
+
+      static public void SendCloseWindowAltF4(FrameworkElement control, System.IntPtr lParam)
+      {
+         // SC_CLOSE through WM_SYSCOMMAND closes like the system menu or Alt+F4, so Closing
+         // handlers run. SendMessage waits until the message is handled.
+         SendMessage(GetWindowHandle(FindTopLevelControl(control)), WM_SYSCOMMAND, (System.IntPtr)SC_CLOSE, lParam);
+      }
+   }
+}
