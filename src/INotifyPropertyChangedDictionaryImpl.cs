@@ -14,7 +14,6 @@ namespace VocomViewModel
    [Serializable]
    public class INotifyPropertyChangedDictionaryImpl : INotifyPropertyChangedImpl
    {
-      [NonSerialized]
       private readonly Dictionary<string, object> m_PropertyValues = new Dictionary<string, object>();
 
 

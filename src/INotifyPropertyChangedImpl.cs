@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Runtime.Serialization;
 using VocomViewModel.Wpf;
 
 namespace VocomViewModel
@@ -67,8 +68,18 @@ namespace VocomViewModel
 
 
 
-      readonly private Queue<PropertyChangedEventArgs> eventQueue = new Queue<PropertyChangedEventArgs>();
+      [NonSerialized]
+      private Queue<PropertyChangedEventArgs> eventQueue = new Queue<PropertyChangedEventArgs>();
       private bool suspended = false;
+
+      /// <summary>
+      /// Queued events are not serialized; a deserialized object starts with an empty queue.
+      /// </summary>
+      [OnDeserialized]
+      private void OnDeserialized(StreamingContext context)
+      {
+         eventQueue = new Queue<PropertyChangedEventArgs>();
+      }
 
       public bool IsSuspendedPropertyChanged => suspended;
 
@@ -241,7 +252,7 @@ namespace VocomViewModel
 
       private static IEnumerable<string> EnumCtrlList(Dictionary<string, List<string>> _CtrlTable, string _strKey)
       {
-         if (_CtrlTable.TryGetValue(_strKey, out List<string> l))
+         if (_strKey != null && _CtrlTable.TryGetValue(_strKey, out List<string> l))
          {
             foreach (string sCtrlByKey in l)
                yield return sCtrlByKey;
@@ -276,16 +287,20 @@ namespace VocomViewModel
          } while (found);
       }
 
-      private static IEnumerable<string> DeepEnumCtrlList(Dictionary<string, List<string>> _CtrlTable, string _strKey)
+      /// <summary>
+      /// Each key's list is expanded once, so properties that control each other end the recursion.
+      /// </summary>
+      private static IEnumerable<string> DeepEnumCtrlList(Dictionary<string, List<string>> _CtrlTable, string _strKey, HashSet<string> visited = null)
       {
-         if (_CtrlTable.TryGetValue(_strKey, out List<string> l))
+         visited = visited ?? new HashSet<string>();
+         if (visited.Add(_strKey) && _CtrlTable.TryGetValue(_strKey, out List<string> l))
          {
             // Copies the list because the caller appends to it while this enumerates.
             foreach (string keyAlias in l.ToArray())
             {
                yield return keyAlias;
 
-               foreach (string sOvnerKey in DeepEnumCtrlList(_CtrlTable, keyAlias))
+               foreach (string sOvnerKey in DeepEnumCtrlList(_CtrlTable, keyAlias, visited))
                   yield return sOvnerKey;
             }
          }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
 
 namespace VocomViewModel.Tests
@@ -32,12 +33,29 @@ namespace VocomViewModel.Tests
          public int C => B + 1;
       }
 
+      /// <summary>
+      /// X and Y control each other.
+      /// </summary>
+      class Loop : INotifyPropertyChangedImpl
+      {
+         [ControlledBy("Y")]
+         public int X
+         {
+            get { return 0; }
+            set { NotifyPropertyChanged(); }
+         }
+
+         [ControlledBy("X")]
+         public int Y => 0;
+      }
+
       class Broken : INotifyPropertyChangedImpl
       {
          [ControlledBy("Missing")]
          public int D => 0;
       }
 
+      [Serializable]
       class Person : INotifyPropertyChangedDictionaryImpl
       {
          public string First
@@ -91,6 +109,11 @@ namespace VocomViewModel.Tests
          events.Clear();
          chain.B = 8;
          Assert.Equal(new[] { "A", "B", "C", "B", "C" }, Names(events));
+
+         var loop = new Loop();
+         events = Record(loop);
+         loop.X = 1;
+         Assert.Contains("Y", Names(events));
       }
 
       [Fact]
@@ -154,6 +177,17 @@ namespace VocomViewModel.Tests
          Assert.Equal("Grace", second.NewValue);
          Assert.IsType<PropertyChangedEventArgs>(events[3]);
          Assert.Equal("Dr. Grace", person.Full);
+
+         var stream = new MemoryStream();
+         new BinaryFormatter().Serialize(stream, person);
+         stream.Position = 0;
+         var copy = (Person)new BinaryFormatter().Deserialize(stream);
+         Assert.Equal("Grace", copy.First);
+         var copied = Record(copy);
+         copy.SuspendPropertyChanged();
+         copy.First = "Ada";
+         copy.ResumePropertyChanged();
+         Assert.Equal(new[] { "First", "Full" }, Names(copied));
       }
 
       [Fact]

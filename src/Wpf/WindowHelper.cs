@@ -81,13 +81,14 @@ namespace VocomViewModel.Wpf
          PresentationSource currentActiveSource = Keyboard.PrimaryDevice.ActiveSource;
          if (currentActiveSource != null)
          {
-            // One args object serves both key-down and key-up; only RoutedEvent changes between
-            // the two ProcessInput calls.
+            // One args object serves both key-down and key-up; RoutedEvent changes between the two
+            // ProcessInput calls, and Handled is cleared so that key-up is not delivered as handled.
             KeyEventArgs endKeyEvent = new KeyEventArgs(Keyboard.PrimaryDevice, currentActiveSource, 0, Key.End);
             endKeyEvent.RoutedEvent = Keyboard.KeyDownEvent;
 
             InputManager.Current.ProcessInput(endKeyEvent);
             endKeyEvent.RoutedEvent = Keyboard.KeyUpEvent;
+            endKeyEvent.Handled = false;
 
             InputManager.Current.ProcessInput(endKeyEvent);
          }
@@ -103,8 +104,9 @@ namespace VocomViewModel.Wpf
       static public void SendCloseWindowAltF4(FrameworkElement control, System.IntPtr lParam)
       {
          // SC_CLOSE through WM_SYSCOMMAND closes like the system menu or Alt+F4, so Closing
-         // handlers run. SendMessage waits until the message is handled.
-         SendMessage(GetWindowHandle(FindTopLevelControl(control)), WM_SYSCOMMAND, (System.IntPtr)SC_CLOSE, lParam);
+         // handlers run. SendMessage waits until the message is handled. An element outside the
+         // logical tree, e.g. from a data template, finds its window through the visual tree.
+         SendMessage(GetWindowHandle(FindTopLevelControl(control) ?? Window.GetWindow(control)), WM_SYSCOMMAND, (System.IntPtr)SC_CLOSE, lParam);
       }
    }
 }
