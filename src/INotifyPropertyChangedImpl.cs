@@ -217,11 +217,11 @@ namespace VocomViewModel
                // property too.
                foreach (PropertyInfo propInfo in _Type.GetProperties())
                {
-                  foreach (ControlledByAttribute aCrl in propInfo.GetCustomAttributes(typeof(ControlledByAttribute), true))
+                  foreach (ControlledByAttribute aCtrl in propInfo.GetCustomAttributes(typeof(ControlledByAttribute), true))
                   {
-                     PropertyInfo ctrlPropInfo = _Type.GetProperty(aCrl.ControlledBy);
+                     PropertyInfo ctrlPropInfo = _Type.GetProperty(aCtrl.ControlledBy);
                      if (ctrlPropInfo == null)
-                        throw new InvalidProgramException($"Property '{propInfo.Name}' refers to non-existing property '{aCrl.ControlledBy}' (Source: ControlledByAttribute in class '{propInfo.DeclaringType}')");
+                        throw new InvalidProgramException($"Property '{propInfo.Name}' refers to non-existing property '{aCtrl.ControlledBy}' (Source: ControlledByAttribute in class '{propInfo.DeclaringType}')");
 
                      // The table is keyed by the controller, the reverse of where the attribute
                      // sits.
@@ -296,12 +296,12 @@ namespace VocomViewModel
          if (visited.Add(_strKey) && _CtrlTable.TryGetValue(_strKey, out List<string> l))
          {
             // Copies the list because the caller appends to it while this enumerates.
-            foreach (string keyAlias in l.ToArray())
+            foreach (string sCtrlByKey in l.ToArray())
             {
-               yield return keyAlias;
+               yield return sCtrlByKey;
 
-               foreach (string sOvnerKey in DeepEnumCtrlList(_CtrlTable, keyAlias, visited))
-                  yield return sOvnerKey;
+               foreach (string sOwnerKey in DeepEnumCtrlList(_CtrlTable, sCtrlByKey, visited))
+                  yield return sOwnerKey;
             }
          }
       }
