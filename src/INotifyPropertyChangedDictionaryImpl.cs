@@ -5,8 +5,6 @@ using VocomViewModel.Wpf;
 
 namespace VocomViewModel
 {
-   using GuiDispatcher= Wpf.GuiDispatcher;
-
    /// <summary>
    /// Keeps property values in a dictionary keyed by property name, so setters need no backing
    /// fields.

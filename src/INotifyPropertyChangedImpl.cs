@@ -8,8 +8,6 @@ using VocomViewModel.Wpf;
 
 namespace VocomViewModel
 {
-   using GuiDispatcher = Wpf.GuiDispatcher;
-
    /// <summary>
    /// Base for property-change notification. Events go out at once, or are queued and replayed when
    /// suspended or when fireAsync is set.
