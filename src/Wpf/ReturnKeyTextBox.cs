@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Data;
 using System.Windows.Input;
 
 namespace VocomViewModel.Wpf
@@ -14,8 +13,7 @@ namespace VocomViewModel.Wpf
          // default trigger for Text bindings.
          if (e.Key == Key.Return)
          {
-            BindingExpression bindingExpression = GetBindingExpression(TextProperty);
-            bindingExpression?.UpdateSource();
+            GetBindingExpression(TextProperty)?.UpdateSource();
          }
       }
 

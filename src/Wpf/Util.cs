@@ -99,8 +99,8 @@ namespace VocomViewModel.Wpf
             // followed.
             for (DependencyObject parentObject = VisualTreeHelper.GetParent(depObj); parentObject != null; parentObject = VisualTreeHelper.GetParent(parentObject))
             {
-               if (parentObject is T)
-                  return parentObject as T;
+               if (parentObject is T t)
+                  return t;
             }
          }
          return null;

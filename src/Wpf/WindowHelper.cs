@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
 using System.Windows;
-using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Interop;
 
@@ -30,10 +29,8 @@ namespace VocomViewModel.Wpf
       /// </summary>
       static public void TriggerLostFocusBinding()
       {
-         if (Keyboard.FocusedElement is UIElement && Keyboard.FocusedElement is FrameworkElement)
+         if (Keyboard.FocusedElement is FrameworkElement frameworkElement)
          {
-            FrameworkElement frameworkElement = Keyboard.FocusedElement as FrameworkElement;
-
             // SetValues limits this to properties with a set value, which includes bound ones.
             PropertyDescriptorCollection propertyDescriptors = TypeDescriptor.GetProperties(frameworkElement, new Attribute[] { new PropertyFilterAttribute(PropertyFilterOptions.SetValues) });
             foreach(PropertyDescriptor descriptor in propertyDescriptors)
@@ -41,8 +38,7 @@ namespace VocomViewModel.Wpf
                var dpd = DependencyPropertyDescriptor.FromProperty(descriptor);
                if(dpd != null && dpd.DependencyProperty != null)
                {
-                  BindingExpression expression = frameworkElement.GetBindingExpression(dpd.DependencyProperty);
-                  expression?.UpdateSource();
+                  frameworkElement.GetBindingExpression(dpd.DependencyProperty)?.UpdateSource();
                }
             }
          }
@@ -59,9 +55,9 @@ namespace VocomViewModel.Wpf
          {
             // Walks the logical Parent chain. A parent that is not a FrameworkElement ends the
             // walk, and null is returned.
-            while (control?.Parent is FrameworkElement)
+            while (control?.Parent is FrameworkElement parent)
             {
-               control = (FrameworkElement)control.Parent;
+               control = parent;
                w = control as Window;
                if (w != null)
                   return w;
