@@ -13,7 +13,7 @@ namespace VocomViewModel.Wpf
          // default trigger for Text bindings.
          if (e.Key == Key.Return)
          {
-            GetBindingExpression(TextProperty)?.UpdateSource();
+            UpdateSource();
          }
       }
 
